@@ -29,6 +29,21 @@ namespace WIA
             [In] bool CancelError = false);
     }
 
+    [ComImport, Guid("3714EAC4-F413-426B-B1E8-DEF2BE99EA55"), TypeIdentifier]
+    public interface Device
+    {
+    }
+
+    [ComImport, Guid("46102071-60B4-4E58-8620-397D17B0BB5B"), TypeIdentifier]
+    public interface Items
+    {
+    }
+
+    [ComImport, Guid("68F2BF12-A755-4E2B-9BCD-37A22587D078"), TypeIdentifier]
+    public interface Item
+    {
+    }
+
     [Guid("E1FCB780-C848-4076-9637-7609156F47A2"), TypeIdentifier("94a0e92d-43c0-494e-ac29-fd45948a5221", "WIA.WiaDeviceType")]
     public enum WiaDeviceType
     {
