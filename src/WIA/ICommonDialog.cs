@@ -3,12 +3,13 @@ using System.Runtime.InteropServices;
 namespace WIA
 {
     /// <summary>
-    /// The DispId values must match the WIA type library, since calls are dispatched by these
-    /// numbers.
+    /// The DispId values and the vtable gaps must match the WIA type library.
     /// </summary>
     [ComImport, Guid("B4760F13-D9F3-4DF8-94B5-D225F86EE9A1"), TypeIdentifier]
     public interface ICommonDialog
     {
+        void _VtblGap1_1();
+        void _VtblGap2_1();
         [DispId(3)]
         [return: MarshalAs(UnmanagedType.Interface)]
         Device ShowSelectDevice([In] WiaDeviceType DeviceType = WiaDeviceType.UnspecifiedDeviceType, [In] bool AlwaysSelectDevice = false, [In] bool CancelError = false);
@@ -21,6 +22,8 @@ namespace WIA
             [In] bool SingleSelect = true, 
             [In] bool UseCommonUI = true, 
             [In] bool CancelError = false);
+        void _VtblGap3_1();
+        void _VtblGap4_1();
         [DispId(7)]
         [return: MarshalAs(UnmanagedType.Struct)]
         object ShowTransfer(
