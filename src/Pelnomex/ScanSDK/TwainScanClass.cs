@@ -7,8 +7,8 @@ using DTI.ImageMan.Twain;
 
 namespace Pelnomex.ScanSDK
 {
-    //Object of this class inicializes the library with a window handle
-    //it is possible te register an event handler, which can handle the scanned images
+    //Object of this class initializes the library with a window handle
+    //it is possible to register an event handler, which can handle the scanned images
 
       public delegate void ScanFinished(List<Image> scannedImages);
 
