@@ -17,7 +17,7 @@ namespace Pelnomex.ScanSDK
         
         private TwainControl twainControl = new TwainControl();
 
-        private List<Image> ScannedImages = new List<Image>();
+        private List<Image> scannedImages = new List<Image>();
         public string IsColor { get; set; }
         public string DefaultDevice { get; set; }
 
@@ -94,7 +94,7 @@ namespace Pelnomex.ScanSDK
             bool success = false;
             
             // Pages from the previous run are dropped here.
-            ScannedImages.Clear();
+            scannedImages.Clear();
             Image image = null;
             // MaxPages of -1 lifts the page limit, so the loop below keeps scanning until the
             // feeder is empty.
@@ -105,7 +105,7 @@ namespace Pelnomex.ScanSDK
                      image = twainControl.ScanPage();
                       if (image != null) 
                       {
-                          ScannedImages.Add(image);
+                          scannedImages.Add(image);
                           success = true;
                       }
 
@@ -120,7 +120,7 @@ namespace Pelnomex.ScanSDK
                 {
                     // The same list instance is cleared at the start of the next scan, so
                     // subscribers that keep the pages must copy them.
-                    TwainTransferFinished(ScannedImages);
+                    TwainTransferFinished(scannedImages);
                 }
             } 
             return success;
