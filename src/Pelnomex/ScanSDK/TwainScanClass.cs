@@ -53,17 +53,17 @@ namespace Pelnomex.ScanSDK
 
         public bool SelectDevice(IntPtr Handle)
         {
-            bool val=false;
+            bool selected=false;
             twainControl.SelectScanner();
             // CurrentSource stays null when the user cancels the scanner dialog, so false is
             // returned and DefaultDevice is left unchanged.
             if (twainControl.CurrentSource != null)
             {
-                val = true;
+                selected = true;
                 DefaultDevice = twainControl.CurrentSource.ProductName;
             }
 
-            return val;
+            return selected;
         }
 
         public void SetColorOutput(string val)
